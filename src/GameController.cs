@@ -616,7 +616,7 @@ public class GameController : MonoBehaviour
 
 				PlayGameServices.submitScore(Controller.androidHighScoreKey,(long)score);
 				Controller.currentLeaderboardId = Controller.androidHighScoreKey;
-				PlayGameServices.loadScoresForLeaderboard(Controller.androidHighScoreKey, GPGLeaderboardTimeScope.GPGLeaderboardTimeScopeAllTime, false, false);
+				PlayGameServices.loadScoresForLeaderboard(Controller.androidHighScoreKey, GPGLeaderboardTimeScope.AllTime, false, false);
 			}
 
 		}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MissionEnd : MonoBehaviour
+{
+	public UILabel titleLabel, killedLabel, objectsLabel, scoreLabel;
+	public GameObject leftStar, middleStar, rightStar;
+}

@@ -1,0 +1,9 @@
+// Stand-in for the NGUI UIImageButton: holds the sprite names of its states.
+using UnityEngine;
+
+public class UIImageButton : MonoBehaviour {
+	public string normalSprite;
+	public string hoverSprite;
+	public string pressedSprite;
+	public string disabledSprite;
+}

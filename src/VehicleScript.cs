@@ -87,7 +87,7 @@ public class VehicleScript : MonoBehaviour {
 			isBeingHit = false;
 			shouldStop = true;
 			canCheckForEnd = false;
-			shouldStop = true;
+			shouldStop = false;
 			rigidbody.velocity = Vector3.zero;
 			
 			StartCoroutine(ToggleCheckForEnd());

@@ -145,12 +145,17 @@ namespace UnityEngine
 		{
 			Type t;
 			if (types.TryGetValue(name, out t)) return t;
-			t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
+			if (types.Count == 0)
 			{
-				try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); }
-			}).FirstOrDefault(x => typeof(Component).IsAssignableFrom(x) && (x.FullName == name || x.Name == name));
-			if (t == null) throw new FormatException("Unknown component type " + name);
-			return types[name] = t;
+				// The player loads the game's scripts with the engine: every assembly beside this one.
+				foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll")) Assembly.LoadFrom(dll);
+			}
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Stubs") || a == typeof(Engine).Assembly))
+			{
+				foreach (Type x in a.GetTypes()) if (typeof(Component).IsAssignableFrom(x)) types[x.Name] = types[x.FullName] = x;
+			}
+			if (!types.TryGetValue(name, out t)) throw new FormatException("Unknown component type " + name);
+			return t;
 		}
 
 		static void Assign(Component c, string assignment, Dictionary<string, GameObject> names)

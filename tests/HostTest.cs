@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the host on its own scenes with fresh saved data, and runs typed commands.</summary>
+public abstract class HostTest : IDisposable
+{
+	readonly StringWriter output = new StringWriter();
+	protected readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+	protected HostTest(RuntimePlatform platform = RuntimePlatform.Android)
+	{
+		Engine.Shutdown();
+		Engine.Out = output;
+		Engine.Platform = platform;
+		PlayerPrefs.FilePath = prefsFile;
+		foreach (FieldInfo f in typeof(PlayGameServices).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+		{
+			if (f.FieldType == typeof(bool)) f.SetValue(null, false);
+			else if (f.GetValue(null) is IDictionary || f.GetValue(null) is IList) f.FieldType.GetMethod("Clear").Invoke(f.GetValue(null), null);
+		}
+		typeof(KTInApp).GetField("sharedInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		GameHost.Begin();
+	}
+
+	protected Controller Controller { get { return Controller.SharedController(); } }
+
+	/// <summary>Runs the commands and returns what the host printed meanwhile.</summary>
+	protected string Run(params string[] commands)
+	{
+		int start = output.GetStringBuilder().Length;
+		foreach (string c in commands) GameHost.Execute(c);
+		return output.ToString().Substring(start);
+	}
+
+	protected string Screen() { return Run("show"); }
+
+	/// <summary>Quits and starts the host again on the same saved data.</summary>
+	protected void Restart()
+	{
+		Engine.Shutdown();
+		PlayerPrefs.FilePath = prefsFile;
+		GameHost.Begin();
+	}
+
+	public void Dispose()
+	{
+		Engine.Shutdown();
+		File.Delete(prefsFile);
+	}
+}

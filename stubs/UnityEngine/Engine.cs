@@ -179,7 +179,8 @@ namespace UnityEngine
 
 		static void Report(Exception e, Component where)
 		{
-			Debug.Log(e.GetType().Name + ": " + e.Message + " (in " + where.GetType().Name + " on " + where.gameObject.name + ")\n" + e.StackTrace);
+			string at = (e.StackTrace ?? string.Empty).Split('\n')[0].Trim();
+			Debug.Log(e.GetType().Name + ": " + e.Message + " (in " + where.GetType().Name + " on " + where.gameObject.name + ", " + at + ")");
 		}
 
 		// Life cycle ---------------------------------------------------------------------------------

@@ -877,6 +877,7 @@ public class GameController : MonoBehaviour
 	public void SwitchLights()
 	{
 		RenderSettings.skybox = SharedController().nightSkybox;
+		switchLight = true;
 		StartCoroutine (HideFireRainEffect ());
 	}
 

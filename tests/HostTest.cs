@@ -40,12 +40,34 @@ public abstract class HostTest : IDisposable
 
 	protected string Screen() { return Run("show"); }
 
+	protected string Output { get { return output.ToString(); } }
+
 	/// <summary>Quits and starts the host again on the same saved data.</summary>
 	protected void Restart()
 	{
 		Engine.Shutdown();
 		PlayerPrefs.FilePath = prefsFile;
 		GameHost.Begin();
+	}
+
+	protected void StartRound()
+	{
+		Run("tap PlayButton", "tap MapsButton", "tap Scene1Button", "wait 8");
+	}
+
+	protected void StartMission(int mission)
+	{
+		Run("tap PlayButton", "tap MissionsButton", "tap Scene1Button");
+		if (mission > 1) Controller.UnlockMission(mission);
+		Run("tap MissionButton" + mission, "tap MissionStartWindow");
+	}
+
+	protected static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+	protected static GoatController Goat { get { return GoatController.SharedController(); } }
+
+	protected void TouchTimes(string name, int times)
+	{
+		for (int i = 0; i < times; i++) Run("touch " + name, "wait 1");
 	}
 
 	public void Dispose()

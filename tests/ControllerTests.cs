@@ -104,4 +104,19 @@ public class ControllerTests : HostTest
 		Assert.Equal(3, Controller.GetStars(1));
 		Assert.True(Controller.GetRiderValue());
 	}
+
+	[Fact]
+	public void EarningsAndTacklesUnlockTheirAchievements()
+	{
+		Run("tap LeaderboardButton");
+		Controller.SetTotalScore(9990);
+		Assert.DoesNotContain("unlockAchievementSucceededEvent", Output);
+		Controller.SetTotalScore(20);
+		Assert.Contains("unlockAchievementSucceededEvent. achievementId: CgkI76ytxvwGEAIQFA", Output);
+		Controller.SetTotalKills(499);
+		Assert.DoesNotContain("tackle500", Output);
+		Controller.SetTotalKills(1);
+		Assert.Contains("tackle500", Output);
+		Assert.Contains("incrementAchievementSucceededEvent. achievementId: CgkI76ytxvwGEAIQCw", Output);
+	}
 }

@@ -74,6 +74,7 @@ public class MenuTests : HostTest
 		Controller.SetTotalScore(12000);
 		Assert.Contains("Message: You must get to level 15 to enter the Advanced Training", Run("tap CancelButton", "tap Scene3Button", "show"));
 		Assert.Contains("Scene: GamePlayScene2", Run("tap CancelButton", "tap Scene2Button", "show"));
+		Assert.Equal(0.44f, Goat.transform.localScale.x);
 		Assert.Equal(7, Controller.GetEnergyCount());
 		Assert.Equal(2, Controller.envNumber);
 	}

@@ -67,12 +67,6 @@ namespace UnityEngine
 			EndOfFrame();
 		}
 
-		/// <summary>Runs frames for the given seconds of real time.</summary>
-		public static void Run(float seconds)
-		{
-			for (int i = 0; i < Math.Round(seconds / FrameTime); i++) Frame();
-		}
-
 		/// <summary>A key press: Input.GetKeyDown is true for it in the next frame.</summary>
 		public static void PressKey(KeyCode key) { pressed.Add(key); }
 

@@ -73,7 +73,6 @@ namespace UnityEngine
 		}
 
 		public void CancelInvoke(string methodName) { invocations.RemoveAll(i => i.method == methodName); }
-		public void CancelInvoke() { invocations.Clear(); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -91,8 +91,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform { get { return collider.transform; } }
 	}
 
@@ -126,7 +124,7 @@ namespace UnityEngine
 					|| !Slab(origin.z, direction.z, b.min.z, b.max.z, ref near, ref far)
 					|| near >= best) continue;
 				best = near;
-				hitInfo = new RaycastHit { collider = c, distance = near, point = origin + direction * near };
+				hitInfo = new RaycastHit { collider = c };
 			}
 			return best < float.MaxValue;
 		}

@@ -28,10 +28,7 @@ namespace UnityEngine
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return false; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 
 	public static class Application
 	{

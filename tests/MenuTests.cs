@@ -33,6 +33,9 @@ public class MenuTests : HostTest
 		Assert.DoesNotContain("billingSupportedEvent", Run("wait 0.1"));
 		Assert.Contains("Game Center: local player signed in", Run("wait 0.2"));
 		Assert.Contains("KTInApp: products energy.refill", Run("wait 1"));
+		Controller.DecreaseEnergy();
+		Assert.Contains("purchase failed with error", Run("tap EnergyButton1", "tap InAppButton"));
+		Assert.Equal(7, Controller.GetEnergyCount());
 	}
 
 	[Fact]

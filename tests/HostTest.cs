@@ -15,10 +15,10 @@ public abstract class HostTest : IDisposable
 
 	protected HostTest(RuntimePlatform platform = RuntimePlatform.Android)
 	{
+		PlayerPrefs.FilePath = prefsFile;
 		Engine.Shutdown();
 		Engine.Out = output;
 		Engine.Platform = platform;
-		PlayerPrefs.FilePath = prefsFile;
 		foreach (FieldInfo f in typeof(PlayGameServices).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 		{
 			if (f.FieldType == typeof(bool)) f.SetValue(null, false);

@@ -15,8 +15,8 @@ namespace UnityEngine
 		internal const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		/// <summary>Where scenes (NAME.scene) and prefabs (Resources/NAME.prefab) are read from.</summary>
-		public static string ScenesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scenes");
-		public static string ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
+		internal static readonly string ScenesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Scenes");
+		internal static readonly string ResourcesPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 		/// <summary>Where Debug.Log and print write.</summary>
 		public static TextWriter Out = Console.Out;
 

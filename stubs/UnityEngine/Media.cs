@@ -98,11 +98,7 @@ namespace UnityEngine
 		internal Material(string name) { this.name = name; }
 	}
 
-	public class Renderer : Component
-	{
-		public bool enabled = true;
-		public Material material;
-	}
+	public class Renderer : Component { }
 
 	public static class RenderSettings
 	{

@@ -68,12 +68,6 @@ namespace UnityEngine
 		internal override Vector3 Size { get { return size; } }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		internal override Vector3 Size { get { return Vector3.one * (radius * 2); } }
-	}
-
 	public class CapsuleCollider : Collider
 	{
 		public float radius = 0.5f, height = 2;

@@ -156,6 +156,7 @@ public class Controller : MonoBehaviour {
 		else
 		{
 			Destroy(this.gameObject);
+			return;
 		}
 
 
@@ -1292,7 +1293,7 @@ public class Controller : MonoBehaviour {
 			float num=-1;
 			string str=SystemInfo.operatingSystem.Replace("iPhone OS ",string.Empty);
 			
-			float.TryParse(str.Substring(0,1),out num);
+			float.TryParse(str.Split('.')[0],out num);
 			return num;
 		}
 	}
@@ -1363,6 +1364,7 @@ public class Controller : MonoBehaviour {
 	
 	public void SetTotalKills(int kills)
 	{
+		int newKills=kills;
 		kills+=GetTotalKills();
 		
 		if(kills>=50000 && kills<=50500){
@@ -1380,9 +1382,9 @@ public class Controller : MonoBehaviour {
 		}
 		
 		
-		 IncrementAndroidAchievmentCount ("CgkI76ytxvwGEAIQCw",kills);
-		 IncrementAndroidAchievmentCount ("CgkI76ytxvwGEAIQDA",kills);
-		 IncrementAndroidAchievmentCount ("CgkI76ytxvwGEAIQDQ",kills);
+		 IncrementAndroidAchievmentCount ("CgkI76ytxvwGEAIQCw",newKills);
+		 IncrementAndroidAchievmentCount ("CgkI76ytxvwGEAIQDA",newKills);
+		 IncrementAndroidAchievmentCount ("CgkI76ytxvwGEAIQDQ",newKills);
 
 		SaveValue(totalKillsKey,kills);
 	}
@@ -1483,7 +1485,7 @@ public class Controller : MonoBehaviour {
 				
 				SaveValue(energyKey,energy);
 				
-				SaveValue(lastTimeKey,secondsSinceEpoch);
+				SaveValue(lastTimeKey,secondsSinceEpoch-val%refillTime);
 			}
 
 		}
@@ -1544,8 +1546,7 @@ public class Controller : MonoBehaviour {
 			PlayerPrefs.SetInt(lastTimeKey,secondsSinceEpoch);
 			PlayerPrefs.Save();
 			
-			int val1=(int)((val/refillTime));
-			int energy=val1+GetEnergyCount();
+			int energy=GetEnergyCount();
 			
 			if(energy>8)
 			{
@@ -1553,7 +1554,7 @@ public class Controller : MonoBehaviour {
 			}
 			
 			SaveValue(energyKey,energy);
-			SaveValue(lastTimeKey,secondsSinceEpoch);
+			SaveValue(lastTimeKey,secondsSinceEpoch-val%refillTime);
 			
 			
 		}

@@ -33,6 +33,18 @@ public class ControllerTests : HostTest
 	}
 
 	[Fact]
+	public void RefillsAreAddedOnceAndTheTimeTowardTheNextIsKept()
+	{
+		Controller.refillTime = 4;
+		for (int i = 0; i < 5; i++) Controller.DecreaseEnergy();
+		Thread.Sleep(6200);
+		Controller.UpdateEnergy();
+		Assert.Equal(4, Controller.GetEnergyCount());
+		Thread.Sleep(3000);
+		Assert.Equal(5, Controller.GetEnergyCount());
+	}
+
+	[Fact]
 	public void LevelGrowsOneEvery3000OfTotalScore()
 	{
 		Assert.Equal(1, Controller.GetLevel());
@@ -118,5 +130,6 @@ public class ControllerTests : HostTest
 		Controller.SetTotalKills(1);
 		Assert.Contains("tackle500", Output);
 		Assert.Contains("incrementAchievementSucceededEvent. achievementId: CgkI76ytxvwGEAIQCw", Output);
+		Assert.Contains("CgkI76ytxvwGEAIQCw: 500 steps", Run("tap AchievementsButton"));
 	}
 }

@@ -678,8 +678,8 @@ public class GameController : MonoBehaviour
 		{
 			
 			Controller.SharedController ().CheckForChartboostVideo ();
-			CalculateAndSubmitScore();
 		}
+		CalculateAndSubmitScore();
 	}
 
 	void On_JoystickMoveStart(MovingJoystick move)
@@ -814,7 +814,7 @@ public class GameController : MonoBehaviour
 		explosionEffect.SetActive (false);
 		explosionEffect.transform.position = obj.transform.position;
 		explosionEffect.SetActive (true);
-		StartCoroutine (RemoveExplosion (3));
+		StartCoroutine ("RemoveExplosion", 3f);
 		StartCoroutine (RemoveExplosive (obj, 1));
 	}
 

@@ -563,6 +563,7 @@ public class GoatController : MonoBehaviour
 		
 		int score = 0;
 		string tag = string.Empty;
+		int previousKillings = totalKillings;
 		
 		GameObject effect = null;
 		
@@ -595,7 +596,7 @@ public class GoatController : MonoBehaviour
 			SoundManager.SharedController().PlayPumpkinCarrotSound();
 			effect = cityEffects[9];
 		}
-		else if(name.Contains("Car"))
+		else if(name.Contains("Car") && !name.Contains("Cargo") && !name.Contains("Cart"))
 		{
 			score = 10;
 			tag = "Car";
@@ -1398,11 +1399,11 @@ public class GoatController : MonoBehaviour
 			StartCoroutine(HideEffect(4, effect));
 		}
 		
-		if(totalKillings == 20)
+		if(totalKillings == 20 && previousKillings != 20)
 		{
 			SoundManager.SharedController().PlayAnimals20Sound();
 		}
-		else if(totalKillings == 60)
+		else if(totalKillings == 60 && previousKillings != 60)
 		{
 			SoundManager.SharedController().PlayAnimals60Sound();
 		}
@@ -1480,7 +1481,7 @@ public class GoatController : MonoBehaviour
 			{
 				name = "Tractor";
 			}
-			else if(name.Contains("Car"))
+			else if(name.Contains("Car") && !name.Contains("Carrot") && !name.Contains("Cargo") && !name.Contains("Cart"))
 			{
 				name = "Car";
 			}
@@ -1508,7 +1509,7 @@ public class GoatController : MonoBehaviour
 			{
 				name = "Marine";
 			}
-			else if(name.Contains("Tree") || this.name.Contains("tree"))
+			else if(name.Contains("Tree") || name.Contains("tree"))
 			{
 				name = "Tree";
 			}
@@ -1611,6 +1612,7 @@ public class GoatController : MonoBehaviour
 				if(fireworks && !isFireworksPlayed && !fireworks.activeSelf)
 				{
 					isFireworksPlayed = true;
+					fireworks.SetActive(true);
 					StartCoroutine(HideEffect(4, fireworks));
 				}
 			}
@@ -1826,13 +1828,13 @@ public class GoatController : MonoBehaviour
 		bool wasGrounded = false;
 		RaycastHit hit;
 
-		LayerMask layerMask = 9;
+		LayerMask layerMask = 1<<9;
 		layerMask = ~layerMask;
 	
 		LayerMask layerMask2 = 1<<4;
 		layerMask2 = ~layerMask2;
 		
-	    if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 1, transform.position.z), -Vector3.up, out hit, distToGround, layerMask.value | layerMask2.value)) 
+	    if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 1, transform.position.z), -Vector3.up, out hit, distToGround, layerMask.value & layerMask2.value)) 
 		{	
 			if(hit.transform.name.Contains("Sand") || hit.transform.name.Contains("Deck"))
 			{

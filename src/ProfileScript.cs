@@ -84,7 +84,7 @@ public class ProfileScript : MonoBehaviour
 		goatAnim.Stop();
 		goatAnim.Play(animName);
 		
-		StartCoroutine(ReturnToIdle(goatAnim.GetClip(animName).length));
+		StartCoroutine("ReturnToIdle", goatAnim.GetClip(animName).length);
 	}
 	
 	private IEnumerator ReturnToIdle(float delay)

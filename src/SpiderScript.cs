@@ -15,7 +15,7 @@ public class SpiderScript : MonoBehaviour
 	{
 		if(!isHit)
 		{
-			transform.Translate(-transform.forward * Time.deltaTime * 4);
+			transform.Translate(-Vector3.forward * Time.deltaTime * 4);
 		}
 	}
 	

@@ -102,6 +102,9 @@ public class TapHandler : MonoBehaviour {
 				break;
 				
 			case "RestartButton":
+				if (GameController.SharedController().loadingLabel.gameObject.activeSelf)
+					return;
+				
 				// DecreaseEnergy both checks and spends, so a restart costs one energy. When it
 				// returns false, nothing is reloaded and the low-energy window opens.
 				if(Controller.SharedController().DecreaseEnergy() == false){
@@ -110,9 +113,6 @@ public class TapHandler : MonoBehaviour {
 					if(Controller.SharedController().IsUnlimitedTimePurchased() || Controller.SharedController().isProVersion){
 						GameController.SharedController().CalculateAndSubmitScore();
 					}
-					
-					if (GameController.SharedController().loadingLabel.gameObject.activeSelf)
-						return;
 					
 					// Time.timeScale is static and survives scene loads. A paused game would
 					// otherwise reload frozen.

@@ -77,7 +77,7 @@ public class VehicleScript : MonoBehaviour {
 	public void Stop (int dest)
 	{
 		// Prevents check if train didn't cross yet
-		if (canCheckForEnd == false)
+		if (canCheckForEnd == false && dest == 1)
 			return;
 		
 		// Destination 1 is for the destination markers

@@ -55,9 +55,9 @@ public abstract class HostTest : IDisposable
 		Run("tap PlayButton", "tap MapsButton", "tap Scene1Button", "wait 8");
 	}
 
-	protected void StartMission(int mission)
+	protected void StartMission(int mission, int map = 1)
 	{
-		Run("tap PlayButton", "tap MissionsButton", "tap Scene1Button");
+		Run("tap PlayButton", "tap MissionsButton", "tap Scene" + map + "Button");
 		if (mission > 1) Controller.UnlockMission(mission);
 		Run("tap MissionButton" + mission, "tap MissionStartWindow");
 	}

@@ -90,6 +90,29 @@ public class PlayTests : HostTest
 	}
 
 	[Fact]
+	public void ACompletedMissionIsSavedWithoutTheAdNetwork()
+	{
+		Object.Destroy(AdManager.SharedController().gameObject);
+		StartMission(1);
+		for (int i = 1; i <= 5; i++) Run("touch Male" + i);
+		Assert.Contains("MissionEndTitleLabel: Mission Completed", Screen());
+		Assert.Equal(75, Controller.GetTotalScore());
+		Assert.Equal(5, Controller.GetTotalKills());
+	}
+
+	[Fact]
+	public void CargoAndCarrotAreNotCarsInScoreOrMissions()
+	{
+		Controller.SetTotalScore(12000);
+		StartMission(5, 2);
+		Assert.Contains("Smash 3 Cars", Controller.GetMissionInfo());
+		GameObject.Find("Car").name = "Cargo1";
+		GameObject.Find("Tree").name = "Carrot";
+		Assert.Contains("BonusLabel: Cargo +$ 2", Run("touch Cargo1", "show"));
+		Assert.Contains("CoinLabel: 0/3", Run("touch Carrot", "show"));
+	}
+
+	[Fact]
 	public void MissionRunsOutAndFailsWithoutStars()
 	{
 		StartMission(1);
@@ -288,6 +311,10 @@ public class PlayTests : HostTest
 		Assert.Null(GameObject.Find("Rocket"));
 
 		GameObject spider = GameObject.Find("Spider");
+		spider.transform.eulerAngles = new Vector3(0, 90, 0);
+		Vector3 from = spider.transform.position;
+		Run("wait 1");
+		Assert.InRange(Vector3.Distance(from - spider.transform.forward * 4, spider.transform.position), 0, 0.2f);
 		Run("touch Spider");
 		Assert.Equal("attack", spider.animation.playingClip);
 		Run("wait 3.1");
@@ -300,6 +327,14 @@ public class PlayTests : HostTest
 		Assert.True(spray.activeSelf);
 		Run("wait 3.6");
 		Assert.Equal(0, GameObject.Find("Grill1").transform.childCount);
+	}
+
+	[Fact]
+	public void ATrainCarHitJustAfterTurningStopsAndANewTrainComes()
+	{
+		StartRound();
+		Run("touch TrainEnd2 Train1", "touch Train1", "wait 5.3");
+		Assert.NotNull(GameObject.Find("TrainGroup(Clone)"));
 	}
 
 	[Fact]

@@ -44,6 +44,12 @@ namespace UnityEngine
 			return Start((IEnumerator)routine, methodName);
 		}
 
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			object routine = GetType().GetMethod(methodName, Engine.AnyInstance).Invoke(this, new object[] { value });
+			return Start((IEnumerator)routine, methodName);
+		}
+
 		Coroutine Start(IEnumerator routine, string methodName)
 		{
 			Coroutine c = new Coroutine { routine = routine, methodName = methodName };

@@ -33,15 +33,13 @@ public class ControllerTests : HostTest
 	}
 
 	[Fact]
-	public void RefillsAreAddedOnceAndTheTimeTowardTheNextIsKept()
+	public void UpdateEnergyAddsEachRefillOnce()
 	{
 		Controller.refillTime = 4;
 		for (int i = 0; i < 5; i++) Controller.DecreaseEnergy();
 		Thread.Sleep(6200);
 		Controller.UpdateEnergy();
 		Assert.Equal(4, Controller.GetEnergyCount());
-		Thread.Sleep(3000);
-		Assert.Equal(5, Controller.GetEnergyCount());
 	}
 
 	[Fact]

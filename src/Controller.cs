@@ -751,8 +751,7 @@ public class Controller : MonoBehaviour {
 			key=level5Key;
 		}
 		
-		bool isUnlocked=PlayerPrefs.HasKey(key);
-		return isUnlocked;
+		return PlayerPrefs.HasKey(key);
 	}
 	
 	
@@ -1323,7 +1322,7 @@ public class Controller : MonoBehaviour {
 		if(val==0){
 			return 1;
 		}else{
-			level=(int)(val/3000)+1;
+			level=val/3000+1;
 			
 			if(level<=1) level=1;
 			
@@ -1463,20 +1462,20 @@ public class Controller : MonoBehaviour {
 		int secondsSinceEpoch = (int)t.TotalSeconds;
 	
 		
-		int timeDifference=GetValue(lastTimeKey);
-		if(timeDifference==0){
+		int lastTime=GetValue(lastTimeKey);
+		if(lastTime==0){
 			energy=8;
 			SaveValue(energyKey,8);
 			SaveValue(lastTimeKey,secondsSinceEpoch);
 		}else{
-			int val=secondsSinceEpoch-timeDifference;
+			int val=secondsSinceEpoch-lastTime;
 			
 			energy=GetValue(energyKey);
 			if(val>refillTime)
 			{
-				int val1=(int)((val/refillTime));
+				int refills=val/refillTime;
 				
-				energy+=val1;
+				energy+=refills;
 				
 				if(energy>8)
 				{

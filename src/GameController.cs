@@ -35,7 +35,7 @@ public class GameController : MonoBehaviour
 	private bool canPlaceBomb, isRocketLaunched;
 	[HideInInspector]
 	public bool areMissionCompleted, createNewTrain;
-	private bool switchLight, isLastMinSoundPlayed, is30SecSoundPlayed, hasCheckedForCBVideo;
+	private bool switchLight, isTimesUpSoundPlayed, is30SecSoundPlayed, hasCheckedForCBVideo;
 
 	void Awake ()
 	{
@@ -60,7 +60,7 @@ public class GameController : MonoBehaviour
 		time = 180f;
 		maxBombCount = 4;
 		rocketCount = 10;
-		isLastMinSoundPlayed = false;
+		isTimesUpSoundPlayed = false;
 		switchLight = false;
 
 		areMissionCompleted = false;
@@ -73,7 +73,7 @@ public class GameController : MonoBehaviour
 			Controller.SharedController ().listener.enabled = false;
 			int energy = Controller.SharedController().GetEnergyCount();
 
-			float adValue = (float)energy / 8f;
+			float adValue = energy / 8f;
 
 			int missionNumber = Controller.SharedController().missionNumber;
 			string missionString = string.Empty;
@@ -197,10 +197,10 @@ public class GameController : MonoBehaviour
 		{
 			energy = Controller.SharedController().GetEnergyCount();
 		}
-		bool litle = false;
+		bool isLow = false;
 		if (energy <= 3) 
 		{
-			litle = true;
+			isLow = true;
 		}
 
 		for (int i = 0; i < energyGroup.transform.childCount; i++) 
@@ -208,7 +208,7 @@ public class GameController : MonoBehaviour
 			GameObject child = energyGroup.transform.FindChild("Energy" + (i + 1)).gameObject;
 			if (i + 1 <= energy) 
 			{
-				if(litle)
+				if(isLow)
 				{
 					child.GetComponent<UISprite> ().spriteName = "RedBar";
 				}
@@ -244,7 +244,7 @@ public class GameController : MonoBehaviour
 		    && GoatController.SharedController().State != GoatController.GoatState.kGoatStateDying
 		    && !GoatController.SharedController ().hasDied) 
 		{
-			GoatController.SharedController ().Jump2 ();
+			GoatController.SharedController ().Tackle ();
 		}
 
 		if (Input.GetKeyDown (KeyCode.RightArrow) 
@@ -340,7 +340,7 @@ public class GameController : MonoBehaviour
 		msgLabel.text = "Time Extended";
 		msgLabel.gameObject.SetActive (false);
 		msgLabel.gameObject.SetActive (true);
-		StartCoroutine (HideLoadingLabel ());
+		StartCoroutine (HideTimeMessage ());
 		SoundManager.SharedController ().PlayTimeIncrementSound ();
 	}
 
@@ -354,7 +354,7 @@ public class GameController : MonoBehaviour
 		msgLabel.text = "Time Reduced";
 		msgLabel.gameObject.SetActive (false);
 		msgLabel.gameObject.SetActive (true);
-		StartCoroutine (HideLoadingLabel ());
+		StartCoroutine (HideTimeMessage ());
 		SoundManager.SharedController ().PlayTimeIncrementSound ();
 	}
 
@@ -434,7 +434,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 	
-	IEnumerator HideLoadingLabel()
+	IEnumerator HideTimeMessage()
 	{
 		yield return new WaitForSeconds(1);
 		msgLabel.gameObject.SetActive (false);
@@ -442,8 +442,7 @@ public class GameController : MonoBehaviour
 
 	IEnumerator RemoveLoadingLabel() 
 	{
-		float waitTime = 7f;
-		yield return new WaitForSeconds(waitTime);
+		yield return new WaitForSeconds(7f);
 		if(loadingLabel.gameObject.activeSelf) 
 		{
 			loadingLabel.gameObject.SetActive (false);
@@ -494,9 +493,9 @@ public class GameController : MonoBehaviour
 		{
 			if (Controller.SharedController ()) 
 			{
-				if(!isLastMinSoundPlayed)
+				if(!isTimesUpSoundPlayed)
 				{
-					isLastMinSoundPlayed = true;
+					isTimesUpSoundPlayed = true;
 					AudioSource playerSource = GoatController.SharedController().gameObject.AddComponent<AudioSource>();
 					playerSource.volume = 1;
 					playerSource.playOnAwake = false;
@@ -545,8 +544,7 @@ public class GameController : MonoBehaviour
 	void ShowMissionEndWindow(int stars)
 	{
 		missionEndWindow.gameObject.SetActive (true);
-		AudioSource playerSource = null;
-		playerSource = GoatController.SharedController().gameObject.AddComponent<AudioSource>();
+		AudioSource playerSource = GoatController.SharedController().gameObject.AddComponent<AudioSource>();
 		playerSource.playOnAwake = false;
 		playerSource.volume = 1;
 		playerSource.rolloffMode = AudioRolloffMode.Linear;
@@ -614,7 +612,7 @@ public class GameController : MonoBehaviour
 				print ("killings= " + totalKillings);
 				print ("totalScore= " + score);
 
-				PlayGameServices.submitScore(Controller.androidHighScoreKey,(long)score);
+				PlayGameServices.submitScore(Controller.androidHighScoreKey,score);
 				Controller.currentLeaderboardId = Controller.androidHighScoreKey;
 				PlayGameServices.loadScoresForLeaderboard(Controller.androidHighScoreKey, GPGLeaderboardTimeScope.AllTime, false, false);
 			}
@@ -755,7 +753,7 @@ public class GameController : MonoBehaviour
 		   && GoatController.SharedController().State != GoatController.GoatState.kGoatStateExplodingDown
 		   && GoatController.SharedController().State != GoatController.GoatState.kGoatStateDeath) 
 		{
-			GoatController.SharedController().Jump2();
+			GoatController.SharedController().Tackle();
 		}
 
 		if(buttonName.Equals("BombButton")) 

@@ -333,15 +333,10 @@ public class GoatController : MonoBehaviour
 			return;
 		}
 		
-		Rigidbody rb = null;
-		Transform t = null;
+		Rigidbody rb = rigidbody;
+		Transform t = transform;
 		
-		float explosionForce = 100000;
-		
-		explosionForce = 200;
-		
-		rb = rigidbody;
-		t = transform;
+		float explosionForce = 200;
 		
 
 	    if(state == GoatState.kGoatStateWalking || state == GoatState.kGoatStateRunning || state == GoatState.kGoatStateAttack)
@@ -1631,7 +1626,7 @@ public class GoatController : MonoBehaviour
 		Jump(9);
 	}
 	
-	public void Jump2() 
+	public void Tackle() 
 	{	
 		if(state != GoatState.kGoatStateJumpingUp && state != GoatState.kGoatStateDeath && state != GoatState.kGoatStateJumpingDown && state != GoatState.kGoatStateThrow)
 		{
@@ -1733,9 +1728,9 @@ public class GoatController : MonoBehaviour
 	
 	void GetAllAnimations()
 	{
-		foreach (AnimationState state in model.animation) 
+		foreach (AnimationState animState in model.animation) 
 		{
-			animations.Add(state.name);
+			animations.Add(animState.name);
 		}
 	}
 	

@@ -23,10 +23,10 @@ public class MainMenuScript : MonoBehaviour
 		{
 			energy = Controller.SharedController().GetEnergyCount();
 		}
-		bool litle = false;
+		bool isLow = false;
 		if (energy <= 3) 
 		{
-			litle = true;
+			isLow = true;
 		}
 
 		for (int i = 0; i < energyGroup.transform.childCount; i++) 
@@ -34,7 +34,7 @@ public class MainMenuScript : MonoBehaviour
 			GameObject child = energyGroup.transform.FindChild("Energy" + (i + 1)).gameObject;
 			if (i + 1 <= energy) 
 			{
-				if(litle)
+				if(isLow)
 				{
 					child.GetComponent<UISprite> ().spriteName = "RedBar";
 				}

@@ -82,19 +82,19 @@ public class SoundManager : MonoBehaviour
 		
 		hitSource.volume = 0.5f;
 		
-		int randomKey = PlayerPrefs.GetInt("MusicKey");
+		int musicIndex = PlayerPrefs.GetInt("MusicKey");
 		backgroundSource.volume = 0.2f;
-		backgroundSource.clip = backgroundMusics[randomKey];
+		backgroundSource.clip = backgroundMusics[musicIndex];
 		backgroundSource.Play();
 		
-		randomKey++;
+		musicIndex++;
 		
-		if(randomKey == 2)
+		if(musicIndex == 2)
 		{
-			randomKey = 0;
+			musicIndex = 0;
 		}
 		
-		PlayerPrefs.SetInt("MusicKey", randomKey);
+		PlayerPrefs.SetInt("MusicKey", musicIndex);
 		PlayerPrefs.Save();
 	}
 	

@@ -216,7 +216,7 @@ public class ObjectScript : MonoBehaviour
 	{
 		if(!gameObject.GetComponent<Rigidbody>())
 		{
-			Rigidbody rd = gameObject.AddComponent<Rigidbody>() as Rigidbody;
+			Rigidbody rd = gameObject.AddComponent<Rigidbody>();
 			rd.useGravity = true;
 		}
 	}

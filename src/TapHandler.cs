@@ -453,8 +453,7 @@ public class TapHandler : MonoBehaviour {
 	private void CreateWindow (Window.WindowType type)
 	{
 		GameObject window = (GameObject)Instantiate(Resources.Load("Window"));
-		Window tempWindow = window.GetComponent<Window>();
-		tempWindow.Init(type);
+		window.GetComponent<Window>().Init(type);
 		
 		window.transform.parent = GameObject.FindWithTag("CenterAnchor").transform;
 		window.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);

@@ -4,7 +4,7 @@ using OnePF;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-6, 14 and 16, driven through the host's scenes and commands.</summary>
+/// <summary>The start, the menus, map and mission unlocks, energy and its purchase, the profile, sharing and the store pages, driven through the host's scenes and commands.</summary>
 public class MenuTests : HostTest
 {
 

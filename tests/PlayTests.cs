@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 7-13, 15, 17 and 18: rounds and missions played through the host's gameplay scene.</summary>
+/// <summary>Rounds and missions played through the host's gameplay scene: controls, bombs, rampage events, world objects, pause and restart, leaderboards, the video offer and saved progress.</summary>
 public class PlayTests : HostTest
 {
 	[Fact]
@@ -422,7 +422,7 @@ public class PlayTests : HostTest
 	}
 }
 
-/// <summary>Job 15 on iPhone: the round's scores go to Game Center.</summary>
+/// <summary>On iPhone, the round's scores go to Game Center.</summary>
 public class IPhonePlayTests : HostTest
 {
 	public IPhonePlayTests() : base(RuntimePlatform.IPhonePlayer) { }
